@@ -180,6 +180,14 @@ public partial class BossLogic : MonoBehaviour
 
 	}
 
+	/// <summary>
+	/// Idle too: nothing sets Destroyed, since Damage destroys the boss when its Health reaches 0.
+	/// </summary>
+	private void UpdateDestroyed()
+	{
+
+	}
+
 	public void NotifyMissileDestroyed()
 	{
 		// Guard so a late notification cannot yank the boss out of another state.
