@@ -109,9 +109,9 @@ namespace UnityEngine
         /// <summary>
         /// Takes effect at the end of the frame, and takes the object's children with it.
         /// </summary>
-        public static void Destroy(Object _object)
+        public static void Destroy(GameObject _object)
         {
-            Engine.s_toDestroy.Add(ObjectOf(_object));
+            Engine.s_toDestroy.Add(_object);
         }
 
         public static T FindObjectOfType<T>() where T : Component
