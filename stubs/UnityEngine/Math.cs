@@ -30,7 +30,6 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 _a, Vector2 _b) { return new Vector2(_a.x - _b.x, _a.y - _b.y); }
         public static Vector2 operator -(Vector2 _a) { return new Vector2(-_a.x, -_a.y); }
         public static Vector2 operator *(Vector2 _a, float _d) { return new Vector2(_a.x * _d, _a.y * _d); }
-        public static Vector2 operator *(float _d, Vector2 _a) { return _a * _d; }
         public static Vector2 operator /(Vector2 _a, float _d) { return new Vector2(_a.x / _d, _a.y / _d); }
         public static implicit operator Vector2(Vector3 _v) { return new Vector2(_v.x, _v.y); }
         public static implicit operator Vector3(Vector2 _v) { return new Vector3(_v.x, _v.y, 0); }

@@ -22,10 +22,7 @@ namespace UnityEngine
         /// </summary>
         internal abstract bool Cast(Vector2 _origin, Vector2 _direction, out float _distance, out Vector2 _normal);
 
-        internal virtual bool Overlaps(Collider2D _other)
-        {
-            return _other.Overlaps(this);
-        }
+        internal abstract bool Overlaps(Collider2D _other);
     }
 
     public class BoxCollider2D : Collider2D
