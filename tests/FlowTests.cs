@@ -94,18 +94,9 @@ public class FlowTests
     public void FlippedMissilesBeatTheBoss()
     {
         Play.Level(1);
-        var boss = Play.Find<BossLogic>();
+        Play.Aim(Play.Find<BossLogic>().transform.position);
         Input.MouseButton = true;
-        Assert.True(Play.StepUntil(() =>
-        {
-            if(Play.Find<FinalText>() != null)
-            {
-                return true;
-            }
-            var missile = Play.Find<BossMissile>();
-            Play.Aim(missile != null ? missile.transform.position : boss.transform.position);
-            return false;
-        }, 60 * 60));
+        Assert.True(Play.StepUntil(() => Play.Find<FinalText>() != null, 60 * 60));
         Assert.Equal(3, Play.Count("[KingAudio] plays ExplodeBig"));
         Assert.Equal(1, Play.Count("[KingAudio] plays BossDestroyed"));
         Assert.Equal(0, Play.Count("[KingAudio] plays Death"));
