@@ -49,14 +49,19 @@ static class Play
         return _done();
     }
 
+    static string[] Lines()
+    {
+        return s_output.ToString().Split(Environment.NewLine);
+    }
+
     public static int Count(string _line)
     {
-        return s_output.ToString().Split(Environment.NewLine).Count(_l => _l == _line);
+        return Lines().Count(_l => _l == _line);
     }
 
     public static string[] Sounds()
     {
-        return s_output.ToString().Split(Environment.NewLine).Where(_l => _l.Contains(" plays ")).ToArray();
+        return Lines().Where(_l => _l.Contains(" plays ")).ToArray();
     }
 
     public static T Find<T>() where T : Component
