@@ -27,7 +27,7 @@ public class ExplosiveBox : MonoBehaviour
 			if(collider.gameObject.tag == "DestroyableWall")
 			{
 				Destroy(collider.gameObject);
-				Instantiate(BitsFX, transform.position + Vector3.back * 2f, Quaternion.identity);
+				Instantiate(BitsFX, collider.transform.position + Vector3.back * 2f, Quaternion.identity);
 			}
 			else if(collider.gameObject.tag == "Explosive")
 			{

@@ -23,7 +23,7 @@ public class LaserShotComponent : MonoBehaviour
 
 		// Shot is checked after Kill on timeout too. Destroy is deferred, so one last hit test
 		// still runs that frame.
-		RaycastHit2D hit = Physics2D.Raycast(transform.position, transform.up,0.5f,HitMask.value);
+		RaycastHit2D hit = Physics2D.Raycast(transform.position, Velocity.normalized,0.5f,HitMask.value);
 		if(hit.collider!=null)
 		{
 			if(hit.collider.gameObject.tag == "Player")
