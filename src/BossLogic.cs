@@ -61,7 +61,7 @@ public partial class BossLogic : MonoBehaviour
 		Vector2 toPlayer = m_player.transform.position - Gun.transform.position;
 		// The +180 points the gun's local -right at the player, which is why shots and missiles
 		// travel along -right.
-		float targetAngleZ = 180 + (1 * 57.29578f * Mathf.Atan2(toPlayer.y, toPlayer.x));
+		float targetAngleZ = 180 + Mathf.Rad2Deg * Mathf.Atan2(toPlayer.y, toPlayer.x);
 		float gunCurrentAngleZ = Gun.transform.rotation.eulerAngles.z;
 		// Turns at most 100 degrees per second, so the player can outrun the aim.
 		float angleZ = Mathf.MoveTowardsAngle(gunCurrentAngleZ, targetAngleZ, 100f * Time.deltaTime);

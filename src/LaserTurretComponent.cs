@@ -125,7 +125,7 @@ public class LaserTurretComponent : MonoBehaviour
 	{
 		Vector2 toPlayer = m_player.transform.position- transform.position;
 		// +90 aims the turret's local -up at the player, which is the firing direction in Fire.
-		float targetAngleZ = 90 + (1 * 57.29578f * Mathf.Atan2(toPlayer.y, toPlayer.x));
+		float targetAngleZ = 90 + Mathf.Rad2Deg * Mathf.Atan2(toPlayer.y, toPlayer.x);
 		float turrentCurrentAngleZ = Turret.rotation.eulerAngles.z;
 		float angleZ = Mathf.MoveTowardsAngle(turrentCurrentAngleZ, targetAngleZ, TrackingSpeed * Time.deltaTime);
 		Turret.rotation =  Quaternion.Euler(0, 0, angleZ);
