@@ -121,7 +121,7 @@ public partial class BossLogic : MonoBehaviour
 		// Reload shrinks from 0.5 s towards 0.15 s as damage rises. At Health 3 it is 0.36 s.
 		m_reloadTime = Mathf.Lerp(0.5f, 0.15f,DifficultyT());
 		Vector3 pos = Gun.position + Gun.transform.right * -2f;
-		var shot = Instantiate(LaserShotPrefab, pos, Gun.rotation * Quaternion.Euler(0, 0, 90)) as LaserShotComponent;
+		var shot = Instantiate(LaserShotPrefab, pos, Gun.rotation * Quaternion.Euler(0, 0, 90));
 		shot.Velocity = Gun.transform.right * -7f;
 		Instantiate(LaserShotFlareFX, pos + Vector3.back * 5, Quaternion.identity);
 		KingAudio.Instance.Source.PlayOneShot(KingAudio.Instance.TurretFire);
@@ -162,7 +162,7 @@ public partial class BossLogic : MonoBehaviour
 		if(tChargeUp >= 1f)
 		{
 			KingAudio.Instance.Source.PlayOneShot(KingAudio.Instance.BossMissile);
-			m_currentMissile = Instantiate(MissilePrefab, MissileChargeFX.transform.position, Gun.rotation) as BossMissile;
+			m_currentMissile = Instantiate(MissilePrefab, MissileChargeFX.transform.position, Gun.rotation);
 			Instantiate(MissileFireFX, MissileChargeFX.transform.position, Quaternion.identity);
 			m_currentMissile.Owner = this;
 			// Missile speed is 6.4 at Health 3 and 8.8 at Health 1.

@@ -141,8 +141,8 @@ public class LaserTurretComponent : MonoBehaviour
 		// RateOfFire is the seconds between shots, not shots per second. At 0.33 that is about 3
 		// shots a second.
 		m_reloadTimer = RateOfFire;
-		Vector3 pos = Turret.position + Turret.transform.up * -1;
-		var shot = Instantiate(LaserShotPrefab, pos, Turret.rotation) as LaserShotComponent;
+		Vector3 pos = Turret.position - Turret.transform.up;
+		var shot = Instantiate(LaserShotPrefab, pos, Turret.rotation);
 		shot.Velocity = Turret.transform.up * -LaserSpeed;
 		Instantiate(LaserShotFlareFX, pos, Quaternion.identity);
 		KingAudio.Instance.Source.PlayOneShot(KingAudio.Instance.TurretFire);

@@ -158,7 +158,7 @@ public class PlayerMovement : MonoBehaviour
             Vector3 mousePos = Input.mousePosition;
             // Shifts the point from the input camera's view into the main camera's view, so aiming
             // works when the two cameras are apart.
-            Vector3 roomPos = InputCamera.ScreenToWorldPoint(mousePos) + (Camera.main.transform.position - InputCamera.transform.position); ;
+            Vector3 roomPos = InputCamera.ScreenToWorldPoint(mousePos) + (Camera.main.transform.position - InputCamera.transform.position);
 
             Vector3 rayDir = (roomPos - transform.position).normalized;
 
@@ -185,7 +185,7 @@ public class PlayerMovement : MonoBehaviour
     {
         HeadSprite.sprite = NormalHeadSprite;
         Vector3 mousePos = Input.mousePosition;
-        Vector3 roomPos = InputCamera.ScreenToWorldPoint(mousePos) + (Camera.main.transform.position - InputCamera.transform.position); ;
+        Vector3 roomPos = InputCamera.ScreenToWorldPoint(mousePos) + (Camera.main.transform.position - InputCamera.transform.position);
 
         // The aim follows the mouse every frame while firing, not only the direction at launch.
         Vector3 rayDir = (roomPos - transform.position).normalized;
@@ -301,7 +301,7 @@ public class PlayerMovement : MonoBehaviour
 
                 CurrentLatchMode = LatchMode.Off;
 
-                Instantiate(CrunchFX, transform.position + (Vector3.back * 1), Quaternion.identity);
+                Instantiate(CrunchFX, transform.position + Vector3.back, Quaternion.identity);
                 m_gameLogic.NotifyScientistEaten();
             }
         }

@@ -25,7 +25,7 @@ public class Tracker : MonoBehaviour
         desiredPosition.x = Mathf.Clamp(desiredPosition.x, 10.0f, ((CurrentScreenWidth - 1) + 0.5f) * 20);
         desiredPosition.y = Mathf.Clamp(desiredPosition.y, ((CurrentScreenHeight -1) + 0.5f) * -15.0f, -15.0f / 2.0f);
 
-        m_actualPosition = new Vector3(desiredPosition.x, desiredPosition.y, transform.transform.position.z);
+        m_actualPosition = new Vector3(desiredPosition.x, desiredPosition.y, transform.position.z);
 
         // Rounds the position to a 1/16 unit grid, so the camera moves in fixed steps.
         transform.position = new Vector3(
