@@ -54,9 +54,9 @@ public partial class BossLogic : MonoBehaviour
 	{
 		// Health 3 of 5 gives t = 0.4, so the boss starts part-way to red and reaches full red at
 		// Health 0.
-		Color bareColor = Color.Lerp(Color.white, Color.red, DifficultyT());
-		HeadRenderer.color = bareColor;
-		GunRenderer.color = bareColor;
+		Color damageColor = Color.Lerp(Color.white, Color.red, DifficultyT());
+		HeadRenderer.color = damageColor;
+		GunRenderer.color = damageColor;
 
 		Vector2 toPlayer = m_player.transform.position - Gun.transform.position;
 		// The +180 points the gun's local -right at the player, which is why shots and missiles

@@ -6,10 +6,10 @@ public class LaserShotComponent : MonoBehaviour
 	public LayerMask HitMask;
 	public Vector2 Velocity;
 	public float Lifetime = 5f;
-	private GameLogic m_gamelogic;
+	private GameLogic m_gameLogic;
 	void Start () 
 	{
-		m_gamelogic = FindObjectOfType<GameLogic>();
+		m_gameLogic = FindObjectOfType<GameLogic>();
 	}
 
 	void Update () 
@@ -28,7 +28,7 @@ public class LaserShotComponent : MonoBehaviour
 		{
 			if(hit.collider.gameObject.tag == "Player")
 			{
-				m_gamelogic.KillPlayer();
+				m_gameLogic.KillPlayer();
 			}
 			// Any hit on the mask ends the shot, player or not.
 			Kill();

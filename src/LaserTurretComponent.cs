@@ -117,8 +117,8 @@ public class LaserTurretComponent : MonoBehaviour
 			CurrentMode = TurretMode.Idle;
 		}
 
-		float anticlockwiseIfTrue = m_scanningClockwise ? 1 : -1;
-		Turret.Rotate(0f, 0f, ScanningSpeed  * Time.deltaTime * anticlockwiseIfTrue);
+		float scanDirection = m_scanningClockwise ? 1 : -1;
+		Turret.Rotate(0f, 0f, ScanningSpeed  * Time.deltaTime * scanDirection);
 	}
 
 	private void UpdateTracking()
@@ -126,8 +126,8 @@ public class LaserTurretComponent : MonoBehaviour
 		Vector2 toPlayer = m_player.transform.position- transform.position;
 		// +90 aims the turret's local -up at the player, which is the firing direction in Fire.
 		float targetAngleZ = 90 + Mathf.Rad2Deg * Mathf.Atan2(toPlayer.y, toPlayer.x);
-		float turrentCurrentAngleZ = Turret.rotation.eulerAngles.z;
-		float angleZ = Mathf.MoveTowardsAngle(turrentCurrentAngleZ, targetAngleZ, TrackingSpeed * Time.deltaTime);
+		float turretCurrentAngleZ = Turret.rotation.eulerAngles.z;
+		float angleZ = Mathf.MoveTowardsAngle(turretCurrentAngleZ, targetAngleZ, TrackingSpeed * Time.deltaTime);
 		Turret.rotation =  Quaternion.Euler(0, 0, angleZ);
 
 		if(CanFire()) 

@@ -43,11 +43,11 @@ public class PlayerMovement : MonoBehaviour
 
     public GameObject CrunchFX;
 
-    public PlayerMovement.LatchMode CurrentLatchMode = LatchMode.Off;
+    public LatchMode CurrentLatchMode = LatchMode.Off;
     Vector2 m_currentLatchDirection;
     CharacterController2D m_characterController;
 
-    GameObject CurrentGrabTarget;
+    GameObject m_currentGrabTarget;
     GameLogic m_gameLogic;
 
     void OnDrawGizmos()
@@ -210,14 +210,14 @@ public class PlayerMovement : MonoBehaviour
             // Turrets are found through the parent of the collider that was hit, so a turret's
             // collider must sit on a child object.
             LaserTurretComponent turret = raycast.collider.gameObject.transform.parent != null ? raycast.collider.gameObject.transform.parent.GetComponent<LaserTurretComponent>() : null;
-            ExplosiveBox explosivebox = raycast.collider.gameObject.GetComponent<ExplosiveBox>();
+            ExplosiveBox explosiveBox = raycast.collider.gameObject.GetComponent<ExplosiveBox>();
             BossMissile missile = raycast.collider.gameObject.GetComponent<BossMissile>();
             // The checks run in this order, so a collider holding several of these components is
             // treated as the first match.
             if(scientist != null)
             {
                 CurrentLatchMode = LatchMode.Grabbing;
-                CurrentGrabTarget = scientist.gameObject;
+                m_currentGrabTarget = scientist.gameObject;
                 scientist.Grabbed();
                 KingAudio.Instance.Source.PlayOneShot(KingAudio.Instance.ScientistGrabbed);
             }
@@ -228,11 +228,11 @@ public class PlayerMovement : MonoBehaviour
                 turret.Damage();
                 KingAudio.Instance.Source.PlayOneShot(KingAudio.Instance.TurretHit);
             }
-            else if( explosivebox != null)
+            else if( explosiveBox != null)
             {
                 CurrentLatchMode = LatchMode.Off;
                 CurrentLatchDistance = 0;
-                explosivebox.PrepareToKill();
+                explosiveBox.PrepareToKill();
                 KingAudio.Instance.Source.PlayOneShot(KingAudio.Instance.TurretHit);
             }
             else if( missile != null)
@@ -249,7 +249,7 @@ public class PlayerMovement : MonoBehaviour
             }
             else
             {
-                CurrentGrabTarget = null;
+                m_currentGrabTarget = null;
                 CurrentLatchMode = LatchMode.Grabbing;
                 KingAudio.Instance.Source.PlayOneShot(KingAudio.Instance.TurretHit);
             }
@@ -266,7 +266,7 @@ public class PlayerMovement : MonoBehaviour
     {        
         // On a fixed anchor the tentacle holds until the button is released or the body moves more
         // than LatchDistance from the anchor.
-        if(CurrentGrabTarget == null)
+        if(m_currentGrabTarget == null)
         {
             if(ButtonDown == false || (LatchAnchor.transform.position - LatchChain.transform.position).magnitude > LatchDistance)
             {
@@ -282,22 +282,22 @@ public class PlayerMovement : MonoBehaviour
 
         LatchAnchor.transform.position = (transform.position + (Vector3)m_currentLatchDirection * CurrentLatchDistance) + (Vector3.forward * 0.1f);
         // The grabbed object is moved onto the anchor each frame rather than simulated.
-        CurrentGrabTarget.transform.position = LatchAnchor.transform.position;
+        m_currentGrabTarget.transform.position = LatchAnchor.transform.position;
 
         HeadSprite.sprite = CurrentLatchDistance < 1.5f ? MouthOpenHeadSprite : NormalHeadSprite;
 
         // munch!
         if(CurrentLatchDistance <= 0.5f)
         {
-            Scientist controller = CurrentGrabTarget.GetComponent<Scientist>();
-            if(controller != null)
+            Scientist scientist = m_currentGrabTarget.GetComponent<Scientist>();
+            if(scientist != null)
             {
                 // gulp!
-                GameObject.Destroy(controller.gameObject);
+                GameObject.Destroy(scientist.gameObject);
 
                 // The target is cleared right away so that later frames never touch the destroyed
                 // object.
-                CurrentGrabTarget = null;
+                m_currentGrabTarget = null;
 
                 CurrentLatchMode = LatchMode.Off;
 

@@ -6,14 +6,14 @@ using UnityEngine;
 /// </summary>
 public class StartGameFromMenui : MonoBehaviour
 {
-    Animator m_animation;
+    Animator m_animator;
     public AudioClip StartSound;
     public AudioSource Source;
 
 	// Use this for initialization
 	void Start ()
     {
-        m_animation = GetComponent<Animator>();
+        m_animator = GetComponent<Animator>();
         // Chains in the scene are initialised here, so the menu must run before anything that
         // needs them.
         var jamChains = FindObjectsOfType<JamChain>();
@@ -36,7 +36,7 @@ public class StartGameFromMenui : MonoBehaviour
         }else if(Input.anyKeyDown && !m_starting)
         {
             Source.PlayOneShot(StartSound);
-            m_animation.SetTrigger("Started");
+            m_animator.SetTrigger("Started");
             m_starting = true;
         }
 	}

@@ -6,7 +6,7 @@ public class TeleporterOutComponent : MonoBehaviour
     Vector3 m_origin;
     bool m_hit = false;
     float m_radius = 0.5f;
-    GameLogic m_gamelogic;
+    GameLogic m_gameLogic;
     bool m_activated = false;
     Animator m_animator;
 
@@ -25,7 +25,7 @@ public class TeleporterOutComponent : MonoBehaviour
     {
         m_player = GameObject.FindGameObjectWithTag("Player");
         m_origin = transform.position + (Vector3.up * 0.75f);
-        m_gamelogic = FindObjectOfType<GameLogic>();
+        m_gameLogic = FindObjectOfType<GameLogic>();
         m_animator = GetComponent<Animator>();
     }
 	
@@ -46,7 +46,7 @@ public class TeleporterOutComponent : MonoBehaviour
         if(magnitude <= m_radius)
         {
             m_hit = true;
-            m_gamelogic.PlayerReachedExit();
+            m_gameLogic.PlayerReachedExit();
         }
 	}
 
