@@ -191,9 +191,8 @@ public class Scientist : MonoBehaviour
 
     void UpdateGrasped()
     {
-        // The value 2 is the same as ScientistState.Fleeing, so the animator gets the same number
-        // for Grasped as for fleeing.
-        m_animator.SetInteger("Animation", 2);
+        // Grasped plays the Fleeing animation, which fleeing itself does not use.
+        m_animator.SetInteger("Animation", (int)ScientistState.Fleeing);
         m_gravityVelocity = 0.0f;
     }
 
