@@ -31,8 +31,7 @@ public class ExplosiveBox : MonoBehaviour
 			}
 			else if(collider.gameObject.tag == "Explosive")
 			{
-				ExplosiveBox box= collider.gameObject.GetComponent<ExplosiveBox>();
-				box.PrepareToKill();
+				collider.gameObject.GetComponent<ExplosiveBox>().PrepareToKill();
 			}
 		}
 		Destroy(gameObject);

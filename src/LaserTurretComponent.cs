@@ -163,7 +163,7 @@ public class LaserTurretComponent : MonoBehaviour
 		Health--;
 
 		// Health 3 takes three hits. Comparing with <= also covers going below zero.
-		if(Health <= 0f)
+		if(Health <= 0)
 		{
 			Kill();
 		}

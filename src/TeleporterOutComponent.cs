@@ -41,9 +41,7 @@ public class TeleporterOutComponent : MonoBehaviour
         }
 
         Vector2 diff2D = (Vector2)(m_player.transform.position) - (Vector2)(m_origin);
-        float magnitude = diff2D.magnitude;
-
-        if(magnitude <= m_radius)
+        if(diff2D.magnitude <= m_radius)
         {
             m_hit = true;
             m_gameLogic.PlayerReachedExit();
